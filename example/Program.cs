@@ -1,5 +1,4 @@
-// The host: builds the menu (scene 0) and the game (scene 1) as Unity would from their scene files,
-// plays frames with the axes typed in, and prints the screen after each line.
+// The host: builds scene 0 (the menu) and 1 (the game), plays frames and prints the screen.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
