@@ -91,6 +91,7 @@ public class FallingApart : MonoBehaviour
             warning.SetActive(false);
         }
         
+        StartCoroutine(Meteo());
     }
 
     public static void Heal()

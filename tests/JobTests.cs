@@ -49,12 +49,16 @@ public class JobTests
     }
 
     [Fact]
-    public void MeteorStrikeShowsTheWarningAndCosts25()
+    public void MeteorStrikeShowsTheWarningUntilARollMisses()
     {
         Play(0);
         var screen = Host.Do("601 0 0 0");
         Assert.Contains("Meteor Warning", screen);
         Assert.Contains("Space Station Health: 65 |", screen);
+        UnityEngine.Random.source = new Rolls(1);
+        screen = Host.Do("600 0 0 0");
+        Assert.DoesNotContain("Meteor Warning", screen);
+        Assert.Contains("Space Station Health: 55 |", screen);
     }
 
     [Fact]
