@@ -130,6 +130,7 @@ public static class Engine
     static double now;
 
     internal static IEnumerable<GameObject> Active() => objects.Where(g => g.activeSelf);
+    static List<T> All<T>() => Active().SelectMany(g => g.components.OfType<T>()).ToList();
 
     internal static void Run(IEnumerator routine)
     {
@@ -148,7 +149,7 @@ public static class Engine
         }
         now += Time.deltaTime;
 
-        var behaviours = Active().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        var behaviours = All<MonoBehaviour>();
         foreach (var behaviour in behaviours.Where(b => !b.started))
         {
             behaviour.started = true;
@@ -163,10 +164,10 @@ public static class Engine
             Run(due.routine);
         }
 
-        foreach (var body in Active().Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null))
+        foreach (var body in All<Rigidbody>())
             body.transform.position += body.velocity * Time.deltaTime;
 
-        var colliders = Active().Select(g => g.GetComponent<Collider>()).Where(c => c != null).ToList();
+        var colliders = All<Collider>();
         for (int i = 0; i < colliders.Count; i++)
             for (int j = i + 1; j < colliders.Count; j++)
             {
