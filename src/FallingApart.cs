@@ -16,6 +16,8 @@ public class FallingApart : MonoBehaviour
     private Text healthText;
 
     private static int spaceHealth;
+
+    private bool loading;
    
     // Start is called before the first frame update
     private void Start()
@@ -43,8 +45,9 @@ public class FallingApart : MonoBehaviour
         }
 
         // Zero still plays; the menu scene loads only once health goes negative.
-        if (spaceHealth < 0)
+        if (spaceHealth < 0 && !loading)
         {
+            loading = true;
             SceneManager.LoadSceneAsync(0);
         }
 
