@@ -8,16 +8,16 @@ public class SpawnCheck : MonoBehaviour
     /// For the first 0.2 s a new hole removes itself when it overlaps an existing Damage object, so
     /// holes do not stack on one spot.
     /// </summary>
-    private bool premanent;
+    private bool permanent;
 
     void Start()
     {
-        premanent = false;
+        permanent = false;
         StartCoroutine(CountDown());
     }
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.CompareTag("Damage") && !premanent)
+        if (other.gameObject.CompareTag("Damage") && !permanent)
         {
 
             Destroy(gameObject);
@@ -28,6 +28,6 @@ public class SpawnCheck : MonoBehaviour
     private IEnumerator CountDown()
     {
         yield return new WaitForSeconds(.2f);
-        premanent = true;
+        permanent = true;
     }
 }
