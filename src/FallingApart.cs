@@ -32,7 +32,7 @@ public class FallingApart : MonoBehaviour
 
         StartCoroutine(SpawnDamage());
 
-        StartCoroutine(Meteo());
+        StartCoroutine(MeteorStrike());
     }
 
     // Update is called once per frame
@@ -68,7 +68,7 @@ public class FallingApart : MonoBehaviour
         StartCoroutine(SpawnDamage());
     }
 
-    private IEnumerator Meteo()
+    private IEnumerator MeteorStrike()
     {
         yield return new WaitForSeconds(10);
         int i = Random.Range(0, 100);
@@ -94,7 +94,7 @@ public class FallingApart : MonoBehaviour
             warning.SetActive(false);
         }
         
-        StartCoroutine(Meteo());
+        StartCoroutine(MeteorStrike());
     }
 
     public static void Heal()
